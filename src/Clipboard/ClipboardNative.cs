@@ -26,7 +26,7 @@ namespace Clipboard
         /// <summary>
         /// This is the standard CF_BITMAP format, which carries a GDI bitmap handle.
         /// </summary>
-        const uint CF_BITMAP = 13; // clipboard format
+        const uint CF_BITMAP = 2; // clipboard format
 
 
 
@@ -85,6 +85,24 @@ namespace Clipboard
         /// This field is shared by all instances because it is static.
         /// </summary>
         private static IntPtr handle = IntPtr.Zero;
+
+
+
+        /// <summary>
+        /// Puts a GDI bitmap on the clipboard, which then owns it.
+        /// </summary>
+        public static bool SetBitmap(IntPtr bitmap)
+        {
+            if (!OpenClipboard(IntPtr.Zero))
+
+                return false;
+
+            EmptyClipboard();
+
+            handle = SetClipboardData(CF_BITMAP, bitmap);
+
+            return CloseClipboard() && handle != IntPtr.Zero;
+        }
 
     }
 

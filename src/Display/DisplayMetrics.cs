@@ -36,6 +36,19 @@ namespace Display
         /// </summary>
         static int dpiX = NativeDeviceCaps.GetDeviceCaps(IntPtr.Zero, 88);     // LOGPIXELSX - 88
 
+
+
+        /// <summary>
+        /// Fills the display's working area with the form, its controls laid out at 96 dpi scaled
+        /// to the display's dpi.
+        /// </summary>
+        public static void AsDialog(Form form)
+        {
+            form.Scale(new System.Drawing.SizeF(dpiX / 96f, dpiX / 96f));
+
+            form.Bounds = Screen.PrimaryScreen.WorkingArea;
+        }
+
     }
 
 }

@@ -1,5 +1,7 @@
 using System.Drawing;
 
+using System.IO;
+
 
 using System.Windows.Forms;
 
@@ -9,6 +11,14 @@ using System.Windows.Forms;
 
 
 using App.Resources;
+
+using Configuration;
+
+using Registry;
+
+using Screenshots;
+
+using Sorting;
 
 
 
@@ -54,6 +64,58 @@ namespace Explorer
 
             // The tree takes focus so the hardware keys navigate it immediately.
             treeView1.Focus();
+        }
+
+
+
+        /// <summary>
+        /// Fills the tree with the capture folder from the user's settings and selects the last capture.
+        /// </summary>
+        private void RestoreSettings()
+        {
+            RegistryKey key = RegistryRoots.CurrentUser.OpenSubKey(StringTable.SettingsKeyPrefix() + StringTable.DefaultCaptureName());
+            string folder = StringTable.DefaultRelativePath();
+            bool relativePath = true;
+            if (key != null)
+            {
+                relativePath = System.Convert.ToBoolean(key.GetValue(StringTable.RelativePathEnabledValue(), 1));
+                folder = (string)key.GetValue(StringTable.RelativePathValue(), folder);
+                fn = (string)key.GetValue(StringTable.LastCaptureValue(), "");
+                key.Close();
+            }
+            folder = ScreenshotForm.CaptureFolder(relativePath, folder);
+            TreeNode root = treeView1.Nodes.Add(folder);
+            if (Directory.Exists(folder))
+                AddEntries(root.Nodes, folder);
+            root.Expand();
+        }
+
+        private void AddEntries(TreeNodeCollection nodes, string folder)
+        {
+            string[] entries = Directory.GetFileSystemEntries(folder);
+            System.Array.Sort(entries, new CaseInsensitiveSorter());
+            foreach (string entry in entries)
+            {
+                TreeNode node = nodes.Add(Path.GetFileName(entry));
+                if (Directory.Exists(entry))
+                {
+                    AddEntries(node.Nodes, entry);
+                    continue;
+                }
+                node.ImageIndex = node.SelectedImageIndex = 1;
+                if (entry == fn)
+                    treeView1.SelectedNode = node;
+            }
+        }
+
+        private void menuItem1_Click(object sender, System.EventArgs e)
+        {
+            Close();
+        }
+
+        private void menuAbout_Click(object sender, System.EventArgs e)
+        {
+            MessageBox.Show(help, menuAbout.Text);
         }
     }
 }

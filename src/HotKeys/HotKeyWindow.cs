@@ -35,6 +35,8 @@ namespace HotKeys
 
         private const uint MOD_WIN = 0x0008;
 
+        private const uint VK_APP1 = 0xC1;   // the first hardware button
+
 
 
         /// <summary>
@@ -51,6 +53,20 @@ namespace HotKeys
         /// This is a public field rather than an event, so any caller can replace or invoke it.
         /// </summary>
         public EventHandler HotKeyPressed;
+
+
+
+        /// <summary>
+        /// Registers the first hardware button with MOD_WIN as this window's hot key.
+        /// </summary>
+        public HotKeyWindow()
+        {
+            atomID = (int)VK_APP1;
+
+            fsModifiers = MOD_WIN;
+
+            RegisterHotKey(Hwnd, atomID, fsModifiers, VK_APP1);
+        }
 
 
 

@@ -1,5 +1,7 @@
 using System;
 
+using System.IO;
+
 using System.Drawing;
 using System.Drawing.Imaging;
 
@@ -155,6 +157,61 @@ namespace Imaging
         [DllImport("coredll.dll")]    // returns requested device attribute
 
         private static extern int GetDeviceCaps(IntPtr hdc, int index);
+
+
+
+        /// <summary>
+        /// Copies the screen into a new 24-bit GDI bitmap and returns its handle, which the caller
+        /// owns.
+        /// </summary>
+        public static unsafe IntPtr CaptureScreen()
+        {
+            IntPtr screen = GetDC(IntPtr.Zero);
+
+            IntPtr memory = CreateCompatibleDC(screen);
+
+            int width = GetDeviceCaps(screen, HORZRES);
+
+            int height = GetDeviceCaps(screen, VERTRES);
+
+            BitmapInfoHeader info = new BitmapInfoHeader(24, width, height);
+
+            MemoryStream packed = new MemoryStream();
+
+            BinaryWriter writer = new BinaryWriter(packed);
+
+            writer.Write(info.HeaderSize);
+            writer.Write(info.Width);
+            writer.Write(info.Height);
+            writer.Write(info.Planes);
+            writer.Write(info.BitCount);
+            writer.Write(info.Compression);
+            writer.Write(info.ImageSize);
+            writer.Write(info.XPelsPerMeter);
+            writer.Write(info.YPelsPerMeter);
+            writer.Write(info.ColorsUsed);
+            writer.Write(info.ColorsImportant);
+
+            byte* bits;
+
+            IntPtr bitmap;
+
+            fixed (byte* header = packed.ToArray())
+
+                bitmap = CreateDIBSection(memory, header, 0, &bits, IntPtr.Zero, 0);   // DIB_RGB_COLORS
+
+            IntPtr previous = SelectObject(memory, bitmap);
+
+            BitBlt(memory, 0, 0, width, height, screen, 0, 0, SRCCOPY);
+
+            SelectObject(memory, previous);
+
+            DeleteDC(memory);
+
+            ReleaseDC(IntPtr.Zero, screen);
+
+            return bitmap;
+        }
 
 
 

@@ -68,6 +68,33 @@ namespace Prompts
             DisplayMetrics.AsDialog(this);
         }
 
+
+
+        private void PromptForm_Load(object sender, System.EventArgs e)
+        {
+            Text = Title;
+
+            promptLabel.Text = Prompt;
+
+            entryField.Text = InitialValue;
+
+            SipShowIM(SIPF_ON);
+        }
+
+
+
+        private void okButton_Click(object sender, System.EventArgs e)
+        {
+            InitialValue = entryField.Text;
+        }
+
+
+
+        private void PromptForm_Closed(object sender, System.EventArgs e)
+        {
+            SipShowIM(SIPF_OFF);
+        }
+
         protected override void Dispose(bool disposing)
         {
             base.Dispose(disposing);

@@ -1,5 +1,8 @@
 using System;
 
+using System.Collections;
+
+using System.Text;
 
 
 
@@ -63,7 +66,7 @@ namespace Registry
 
 
 
-        [DllImport("coredll.dll", SetLastError = true)]  // Low level implementation
+        [DllImport("coredll.dll", SetLastError = true, CharSet = CharSet.Unicode)]  // Low level implementation
 
         private static extern int RegEnumKeyEx(uint key, int index, char[] name, ref int nameLen, int reserved1, byte[] className, int cbClassName, int reserved2);
 
@@ -149,6 +152,136 @@ namespace Registry
             this.writable = writable;
 
             this.isOpen = isOpen;
+        }
+
+
+        /// <summary>
+
+        /// Opens a subkey for reading; null when it does not exist.
+
+        /// </summary>
+
+        public RegistryKey OpenSubKey(string subKey)
+        {
+            uint result = 0;
+
+            if (RegOpenKeyEx(key, subKey, 0, 0, ref result) != 0)
+
+                return null;
+
+            return new RegistryKey(result, name + "\\" + subKey, false, true);
+        }
+
+
+
+        /// <summary>
+
+        /// Opens a subkey for writing, creating it when it does not exist.
+
+        /// </summary>
+
+        public RegistryKey CreateSubKey(string subKey)
+        {
+            uint result = 0;
+
+            RegKeyDisposition disposition = 0;
+
+            if (RegCreateKeyEx(key, subKey, 0, null, RegKeyOptions.NonVolatile, 0, IntPtr.Zero, ref result, ref disposition) != 0)
+
+                return null;
+
+            return new RegistryKey(result, name + "\\" + subKey, true, true);
+        }
+
+
+
+        public string[] GetSubKeyNames()
+        {
+            ArrayList names = new ArrayList();
+
+            char[] buffer = new char[256];
+
+            for (int index = 0; ; index++)
+            {
+                int length = buffer.Length;
+
+                if (RegEnumKeyEx(key, index, buffer, ref length, 0, null, 0, 0) != 0)
+
+                    break;
+
+                names.Add(new string(buffer, 0, length));
+            }
+
+            return (string[])names.ToArray(typeof(string));
+        }
+
+
+
+        /// <summary>
+
+        /// Reads a string or DWORD value; defaultValue when it does not exist.
+
+        /// </summary>
+
+        public object GetValue(string valueName, object defaultValue)
+        {
+            Severity type = Severity.None;
+
+            int size = 0;
+
+            if (RegQueryValueEx(key, valueName, 0, ref type, null, ref size) != 0)
+
+                return defaultValue;
+
+            byte[] data = new byte[size];
+
+            RegQueryValueEx(key, valueName, 0, ref type, data, ref size);
+
+            if (type == Severity.Severe)
+
+                return BitConverter.ToInt32(data, 0);
+
+            return Encoding.Unicode.GetString(data, 0, size).TrimEnd('\0');
+        }
+
+
+
+        /// <summary>
+
+        /// Writes an int as a DWORD, anything else as a string.
+
+        /// </summary>
+
+        public void SetValue(string valueName, object value)
+        {
+            if (value is int)
+            {
+                RegSetValueEx(key, valueName, 0, Severity.Severe, BitConverter.GetBytes((int)value), 4);
+
+                return;
+            }
+
+            byte[] data = Encoding.Unicode.GetBytes(value + "\0");
+
+            RegSetValueEx(key, valueName, 0, Severity.Minor, data, data.Length);
+        }
+
+
+
+        public void Close()
+        {
+            if (isOpen)
+
+                RegCloseKey(key);
+
+            isOpen = false;
+        }
+
+
+
+        public bool IsValid()
+        {
+            return isOpen;
         }
 
 

@@ -1,5 +1,7 @@
 using System;
 
+using System.IO;
+
 using System.Text;
 
 
@@ -16,6 +18,8 @@ using System.Runtime.InteropServices;
 
 using App.Resources;
 
+using Clipboard;
+
 using Configuration;
 
 using Display;
@@ -23,6 +27,8 @@ using Display;
 using Explorer;
 
 using HotKeys;
+
+using Imaging;
 
 using Registry;
 
@@ -506,6 +512,34 @@ namespace Screenshots
 
 
 
+            RestoreSettings();
+
+
+
+            UpdateInfo();
+
+            // The caret is placed at the end of the info text so the latest lines are visible.
+            txtInfo.SelectionStart = txtInfo.TextLength;
+
+            txtInfo.SelectionLength = 0;
+
+            // This is the initial name offered by the save dialog.
+            sfdCapture.FileName = defaultCaptureName;
+
+        }
+
+        /// <summary>
+
+        /// Reads the settings back from the user's key, creating it on first run.
+
+        /// </summary>
+
+        private void RestoreSettings()
+        {
+            RegistryKey key;
+
+
+
             // restore the user's settings
 
             key = RegistryRoots.CurrentUser.OpenSubKey(StringTable.SettingsKeyPrefix() + defaultCaptureName);
@@ -580,19 +614,265 @@ namespace Screenshots
             // The key is closed only after every read, because all the reads use this handle.
             key.Close();
 
-
-
-            UpdateInfo();
-
-            // The caret is placed at the end of the info text so the latest lines are visible.
-            txtInfo.SelectionStart = txtInfo.TextLength;
-
-            txtInfo.SelectionLength = 0;
-
-            // This is the initial name offered by the save dialog.
-            sfdCapture.FileName = defaultCaptureName;
-
+            UpdateDirectory(this, EventArgs.Empty);
         }
+
+
+
+        /// <summary>
+
+        /// Writes every setting that RestoreSettings reads to the user's key.
+
+        /// </summary>
+
+        private void SaveSettings()
+        {
+            RegistryKey key = RegistryRoots.CurrentUser.CreateSubKey(StringTable.SettingsKeyPrefix() + defaultCaptureName);
+
+            key.SetValue(StringTable.FormatIndexValue(), cbxLeftFormat.SelectedIndex);
+
+            key.SetValue(StringTable.LeftTextValue(), txtLeftText.Text);
+
+            key.SetValue(StringTable.LeftClipboardValue(), Convert.ToInt32(rbLeftClipboard.Checked));
+
+            key.SetValue(StringTable.BackStringValue(), txtBackString.Text);
+
+            key.SetValue(StringTable.LeftAstLibValue(), txtLeftAstLib.Text);
+
+            key.SetValue(StringTable.ClipboardModeValue(), rbWinClipboard.Checked ? 1 : rbLeftASTLibrary.Checked ? 2 : 3);
+
+            key.SetValue(StringTable.CaptureDelayValue(), (int)numLeftCaptureDelay.Value);
+
+            key.SetValue(StringTable.RelativePathEnabledValue(), Convert.ToInt32(chkLeftRelativePath.Checked));
+
+            key.SetValue(StringTable.RelativePathValue(), txtLeftRelativePath.Text);
+
+            key.SetValue(StringTable.CloseAfterValue(), Convert.ToInt32(chkLeftCloseAfter.Checked));
+
+            key.SetValue(StringTable.AfterDelayValue(), (int)numLeftAfterDelay.Value);
+
+            key.SetValue(StringTable.LeftOptionValue(), Convert.ToInt32(chkLeftOption.Checked));
+
+            key.SetValue(StringTable.LastCaptureValue(), lastCapture == "" ? StringTable.NoneMarker() : lastCapture);
+
+            key.Close();
+        }
+
+
+
+        /// <summary>
+
+        /// The capture folder: the relative path under the user's Personal folder, or the path as typed.
+
+        /// </summary>
+
+        internal static string CaptureFolder(bool relativePath, string path)
+        {
+            if (relativePath)
+
+                return Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), path);
+
+            return path;
+        }
+
+
+
+        private void UpdateDirectory(object sender, EventArgs e)
+        {
+            lblLeftDirectory.Text = CaptureFolder(chkLeftRelativePath.Checked, txtLeftRelativePath.Text);
+        }
+
+
+
+        /// <summary>
+
+        /// Shows the last capture in the info text and the picture.
+
+        /// </summary>
+
+        private void UpdateInfo()
+        {
+            txtInfo.Text = lastCapture;
+
+            if (pictureBox1.Image != null)
+
+                pictureBox1.Image.Dispose();
+
+            pictureBox1.Image = File.Exists(lastCapture) ? new Bitmap(lastCapture) : null;
+        }
+
+
+
+        private string FormatExtension()
+        {
+            return "." + formatNames[cbxLeftFormat.SelectedIndex].ToLower();
+        }
+
+
+
+        /// <summary>
+
+        /// Hides the window; timer1 captures the screen into the file after the capture delay.
+
+        /// </summary>
+
+        private void CaptureTo(string fileName)
+        {
+            if (Path.GetExtension(fileName) == "")
+
+                fileName += FormatExtension();
+
+            Directory.CreateDirectory(Path.GetDirectoryName(fileName));
+
+            Hide();
+
+            timer1.Tag = fileName;
+
+            timer1.Interval = (int)numLeftCaptureDelay.Value;
+
+            timer1.Enabled = true;
+        }
+
+
+
+        private void timer1_Tick(object sender, EventArgs e)
+        {
+            timer1.Enabled = false;
+
+            // With "close after", the after delay has run out.
+            if (timer1.Tag == null)
+            {
+                Close();
+
+                return;
+            }
+
+            string fileName = (string)timer1.Tag;
+
+            timer1.Tag = null;
+
+            if (SnapShot(fileName, cbxLeftFormat.SelectedIndex))
+            {
+                lastCapture = fileName;
+
+                if (rbLeftClipboard.Checked && rbWinClipboard.Checked)
+
+                    ClipboardNative.SetBitmap(BitmapWriter.CaptureScreen());
+
+                RegistryKey key = RegistryRoots.CurrentUser.CreateSubKey(StringTable.SettingsKeyPrefix() + defaultCaptureName);
+
+                key.SetValue(StringTable.LastCaptureValue(), lastCapture);
+
+                key.Close();
+
+                UpdateInfo();
+            }
+
+            if (chkLeftCloseAfter.Checked)
+            {
+                timer1.Interval = (int)numLeftAfterDelay.Value * 1000;
+
+                timer1.Enabled = true;
+            }
+
+            else
+
+                Show();
+        }
+
+
+
+        private void menuCapture_Click(object sender, EventArgs e)
+        {
+            Directory.CreateDirectory(lblLeftDirectory.Text);
+
+            sfdCapture.InitialDirectory = lblLeftDirectory.Text;
+
+            if (sfdCapture.ShowDialog() == DialogResult.OK)
+
+                CaptureTo(sfdCapture.FileName);
+        }
+
+
+
+        /// <summary>
+
+        /// Captures without the dialog, into the capture folder under the default capture name and a running number.
+
+        /// </summary>
+
+        private void OnHotKeyPressed(object sender, EventArgs e)
+        {
+            string fileName;
+
+            do
+
+                fileName = Path.Combine(lblLeftDirectory.Text, defaultCaptureName + ++CaptureClicked + FormatExtension());
+
+            while (File.Exists(fileName));
+
+            CaptureTo(fileName);
+        }
+
+
+
+        private void menuSettings_Click(object sender, EventArgs e)
+        {
+            panel7.Visible = false;
+
+            panel1.Visible = true;
+        }
+
+
+
+        private void toolBar1_ButtonClick(object sender, ToolBarButtonClickEventArgs e)
+        {
+            if (e.Button == btnCapture)
+            {
+                menuCapture_Click(sender, e);
+
+                return;
+            }
+
+            if (e.Button == btnOK)
+
+                SaveSettings();
+
+            else
+
+                RestoreSettings();
+
+            panel1.Visible = false;
+
+            panel7.Visible = true;
+        }
+
+
+
+        private void menuFiles_Click(object sender, EventArgs e)
+        {
+            explorerForm = new ExplorerForm();
+
+            explorerForm.ShowDialog();
+
+            explorerForm.Dispose();
+        }
+
+
+
+        private void menuCut_Click(object sender, EventArgs e)
+        {
+            txtInfo.Cut();
+        }
+
+
+
+        private void menuCopy_Click(object sender, EventArgs e)
+        {
+            txtInfo.Copy();
+        }
+
+
 
         protected override void Dispose(bool disposing)
         {

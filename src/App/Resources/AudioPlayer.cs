@@ -73,6 +73,20 @@ namespace App.Resources
 
 
 
+        /// <summary>
+        /// Plays the sound without waiting for its end; false when it cannot be played.
+        /// </summary>
+        public bool Play()
+        {
+            if (data != null)
+
+                return PlaySound(data, IntPtr.Zero, (int)(SoundFlags.Async | SoundFlags.Memory)) != 0;
+
+            return PlaySound(filename, IntPtr.Zero, (int)(SoundFlags.Async | SoundFlags.FileName)) != 0;
+        }
+
+
+
         // Types of sounds
 
         private enum SoundFlags : int

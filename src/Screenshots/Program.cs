@@ -1,0 +1,23 @@
+using System;
+
+using System.Windows.Forms;
+
+
+
+namespace Screenshots
+{
+    static class Program
+    {
+        /// <summary>
+
+        /// Starts the program with its main window.
+
+        /// </summary>
+
+        [STAThread]
+        static void Main()
+        {
+            Application.Run(new ScreenshotForm());
+        }
+    }
+}
