@@ -191,17 +191,17 @@ public class JobsTests : IDisposable
     public void FilesShowsTheCaptureFolderSortedWithTheLastCaptureSelected()
     {
         Directory.CreateDirectory(Path.Combine(folder, "c"));
-        File.WriteAllText(Path.Combine(folder, "b.bmp"), "");
-        File.WriteAllText(Path.Combine(folder, "A.bmp"), "");
+        File.WriteAllText(Path.Combine(folder, "B.bmp"), "");
+        File.WriteAllText(Path.Combine(folder, "a.bmp"), "");
         RegistryKey key = Settings();
         key.SetValue(StringTable.RelativePathEnabledValue(), 0);
         key.SetValue(StringTable.RelativePathValue(), folder);
-        key.SetValue(StringTable.LastCaptureValue(), Path.Combine(folder, "b.bmp"));
+        key.SetValue(StringTable.LastCaptureValue(), Path.Combine(folder, "B.bmp"));
         key.Close();
         TreeView tree = Get<TreeView>(new ExplorerForm(), "treeView1");
         TreeNodeCollection entries = tree.Nodes[0].Nodes;
-        Assert.Equal(new[] { "A.bmp", "b.bmp", "c" }, new[] { entries[0].Text, entries[1].Text, entries[2].Text });
-        Assert.Equal(Path.Combine(folder, "b.bmp"), tree.SelectedNode.FullPath);
+        Assert.Equal(new[] { "a.bmp", "B.bmp", "c" }, new[] { entries[0].Text, entries[1].Text, entries[2].Text });
+        Assert.Equal(Path.Combine(folder, "B.bmp"), tree.SelectedNode.FullPath);
     }
 
     [Fact]
