@@ -42,16 +42,17 @@ static void make_folders(char *path)
     mkdir(path, 0755);
 }
 
-static void write_value(const char *key, const char *name, int type, const char *text)
+static int write_value(const char *key, const char *name, int type, const char *text)
 {
     char path[4096];
     FILE *f;
     snprintf(path, sizeof path, "%s/%s", key, name);
     f = fopen(path, "w");
-    if (f) {
-        fprintf(f, "%d\n%s", type, text);
-        fclose(f);
-    }
+    if (!f)
+        return ERROR_FILE_NOT_FOUND;
+    fprintf(f, "%d\n%s", type, text);
+    fclose(f);
+    return 0;
 }
 
 static void seed(const char *folder)
@@ -136,22 +137,24 @@ static int utf8_to_utf16(const char *s, uint16_t *out)
     return n;
 }
 
-static void put_utf8(FILE *f, const uint16_t *s, int n)
+/* Writes the UTF-16 string as UTF-8 into out, which has room for 3 bytes a character and the end. */
+static void utf16_to_utf8(char *out, const uint16_t *s, int n)
 {
     int i;
     for (i = 0; i < n && s[i]; i++) {
         unsigned c = s[i];
         if (c < 0x80) {
-            fputc(c, f);
+            *out++ = (char)c;
         } else if (c < 0x800) {
-            fputc(0xC0 | c >> 6, f);
-            fputc(0x80 | (c & 0x3F), f);
+            *out++ = (char)(0xC0 | c >> 6);
+            *out++ = (char)(0x80 | (c & 0x3F));
         } else {
-            fputc(0xE0 | c >> 12, f);
-            fputc(0x80 | (c >> 6 & 0x3F), f);
-            fputc(0x80 | (c & 0x3F), f);
+            *out++ = (char)(0xE0 | c >> 12);
+            *out++ = (char)(0x80 | (c >> 6 & 0x3F));
+            *out++ = (char)(0x80 | (c & 0x3F));
         }
     }
+    *out = 0;
 }
 
 int RegOpenKeyEx(unsigned key, const char *sub, int options, int sam, unsigned *result)
@@ -250,24 +253,19 @@ int RegQueryValueEx(unsigned key, const char *name, int reserved, int *type, uns
 
 int RegSetValueExW(unsigned key, const char *name, int reserved, int type, const unsigned char *data, int size)
 {
-    char path[4096], number[16];
+    char path[4096], *text = malloc(3 * (size / 2) + 16);
     int32_t value;
-    FILE *f;
+    int result;
     key_path(path, key, NULL);
     if (type == REG_DWORD) {
         memcpy(&value, data, 4);
-        snprintf(number, sizeof number, "%d", value);
-        write_value(path, name, type, number);
-        return 0;
+        snprintf(text, 16, "%d", value);
+    } else {
+        utf16_to_utf8(text, (const uint16_t *)data, size / 2);
     }
-    snprintf(path + strlen(path), sizeof path - strlen(path), "/%s", name);
-    f = fopen(path, "w");
-    if (!f)
-        return ERROR_FILE_NOT_FOUND;
-    fprintf(f, "%d\n", type);
-    put_utf8(f, (const uint16_t *)data, size / 2);
-    fclose(f);
-    return 0;
+    result = write_value(path, name, type, text);
+    free(text);
+    return result;
 }
 
 /* ---- X display: hot keys and messages ---- */
