@@ -146,6 +146,21 @@ public class JobsTests : IDisposable
         Assert.Equal(capture, Get<string>(new ScreenshotForm(), "lastCapture"));
     }
 
+    // BitmapWriter's file header is protected, so a subclass reaches it.
+    private class Headers : Imaging.BitmapWriter
+    {
+        public static uint FileSize(short bits, int width, int height)
+        {
+            return new BitmapFileHeader(new BitmapInfoHeader(bits, width, height)).FileSize;
+        }
+    }
+
+    [Fact]
+    public void BitmapHeaderPadsEachRowToFourBytes()
+    {
+        Assert.Equal(54u + 2 * 8, Headers.FileSize(16, 3, 2));   // 6 bytes a row, padded to 8
+    }
+
     [Fact]
     public void CaptureKeepsAnExtensionThatTheNameHas()
     {

@@ -263,13 +263,12 @@ namespace Imaging
                 // becomes 2, 24 becomes 3). Values below 8 give zero.
                 uint nBitsPerPixel = (uint)(dibh.BitCount >> 3);
 
-                // This holds the remainder of the row's byte width over 4. For example, 240 pixels
-                // at 2 bytes is 480 bytes, and 480 % 4 is 0.
-                uint lImageBoundary = (uint)(dibh.Width * (int)nBitsPerPixel) % 4;
+                // This holds the padding bytes that bring the row's byte width to a multiple of 4.
+                // For example, 240 pixels at 2 bytes is 480 bytes, which needs 0; 3 pixels need 2.
+                uint lImageBoundary = (4 - (uint)(dibh.Width * (int)nBitsPerPixel) % 4) % 4;
 
-                // This is bytes per row. The remainder is added in pixels, so it is then scaled by
-                // bytes per pixel. For example, 2 * (240 + 0) = 480.
-                uint lImageSize = nBitsPerPixel * (uint)(dibh.Width + lImageBoundary);
+                // This is bytes per row, padding included. For example, 2 * 240 + 0 = 480.
+                uint lImageSize = nBitsPerPixel * (uint)dibh.Width + lImageBoundary;
 
                 // This is total pixel bytes. For example, 320 rows * 480 = 153600.
                 this.ImageDataSize = (uint)dibh.Height * lImageSize;
