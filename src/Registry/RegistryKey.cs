@@ -89,7 +89,7 @@ namespace Registry
         /// </summary>
         [DllImport("coredll.dll", SetLastError = true)]  // Low level implementation
 
-        private static extern int RegQueryValueEx(uint key, string name, int reserved, ref Severity type, byte[] data, ref int cbData);
+        private static extern int RegQueryValueEx(uint key, string name, int reserved, ref RegistryValueKind type, byte[] data, ref int cbData);
 
 
 
@@ -98,7 +98,7 @@ namespace Registry
         /// </summary>
         [DllImport("coredll.dll", EntryPoint = "RegSetValueExW", SetLastError = true)]  // Low level implementation
 
-        private static extern int RegSetValueEx(uint key, string name, int reserved, Severity type, byte[] data, int cbData);
+        private static extern int RegSetValueEx(uint key, string name, int reserved, RegistryValueKind type, byte[] data, int cbData);
 
 
 
@@ -225,7 +225,7 @@ namespace Registry
 
         public object GetValue(string valueName, object defaultValue)
         {
-            Severity type = Severity.None;
+            RegistryValueKind type = RegistryValueKind.None;
 
             int size = 0;
 
@@ -237,7 +237,7 @@ namespace Registry
 
             RegQueryValueEx(key, valueName, 0, ref type, data, ref size);
 
-            if (type == Severity.Severe)
+            if (type == RegistryValueKind.DWord)
 
                 return BitConverter.ToInt32(data, 0);
 
@@ -256,14 +256,14 @@ namespace Registry
         {
             if (value is int)
             {
-                RegSetValueEx(key, valueName, 0, Severity.Severe, BitConverter.GetBytes((int)value), 4);
+                RegSetValueEx(key, valueName, 0, RegistryValueKind.DWord, BitConverter.GetBytes((int)value), 4);
 
                 return;
             }
 
             byte[] data = Encoding.Unicode.GetBytes(value + "\0");
 
-            RegSetValueEx(key, valueName, 0, Severity.Minor, data, data.Length);
+            RegSetValueEx(key, valueName, 0, RegistryValueKind.String, data, data.Length);
         }
 
 

@@ -1,15 +1,15 @@
 namespace App.Diagnostics
 {
-    public enum Severity
+    public enum RegistryValueKind
     {
         None = 0,
-        Minor = 1,
-        Moderate = 2,
-        Major = 3,
-        Severe = 4,
+        String = 1,
+        ExpandString = 2,
+        Binary = 3,
+        DWord = 4,
         /// <summary>
-        /// Fatal skips 5 and 6, so severities are not contiguous.
+        /// MultiString skips 5 and 6, so the kinds are not contiguous.
         /// </summary>
-        Fatal = 7,
+        MultiString = 7,
     }
 }
