@@ -43,7 +43,7 @@ namespace Explorer
 
         private System.Windows.Forms.TreeView treeView1;
 
-        private string fn;
+        private string lastCapture;
 
         public ExplorerForm()
         {
@@ -58,7 +58,7 @@ namespace Explorer
 
 
             // TreeNode.FullPath uses this separator, so paths built from it depend on this value.
-            treeView1.PathSeparator = StringTable.DecodeText19();
+            treeView1.PathSeparator = StringTable.PathSeparator();
 
             RestoreSettings();
 
@@ -80,7 +80,7 @@ namespace Explorer
             {
                 relativePath = System.Convert.ToBoolean(key.GetValue(StringTable.RelativePathEnabledValue(), 1));
                 folder = (string)key.GetValue(StringTable.RelativePathValue(), folder);
-                fn = (string)key.GetValue(StringTable.LastCaptureValue(), "");
+                lastCapture = (string)key.GetValue(StringTable.LastCaptureValue(), "");
                 key.Close();
             }
             folder = ScreenshotForm.CaptureFolder(relativePath, folder);
@@ -103,7 +103,7 @@ namespace Explorer
                     continue;
                 }
                 node.ImageIndex = node.SelectedImageIndex = 1;
-                if (entry == fn)
+                if (entry == lastCapture)
                     treeView1.SelectedNode = node;
             }
         }

@@ -61,6 +61,6 @@ namespace App.Resources
         public static string NoneMarker() { return "None"; }
 
         // the separator of the explorer's tree paths
-        public static string DecodeText19() { return Path.DirectorySeparatorChar.ToString(); }
+        public static string PathSeparator() { return Path.DirectorySeparatorChar.ToString(); }
     }
 }
