@@ -311,7 +311,7 @@ namespace Screenshots
 
 
 
-        private int CaptureClicked;
+        private int captureNumber;
 
 
 
@@ -807,7 +807,7 @@ namespace Screenshots
 
             do
 
-                fileName = Path.Combine(lblLeftDirectory.Text, defaultCaptureName + ++CaptureClicked + FormatExtension());
+                fileName = Path.Combine(lblLeftDirectory.Text, defaultCaptureName + ++captureNumber + FormatExtension());
 
             while (File.Exists(fileName));
 
