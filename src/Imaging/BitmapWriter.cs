@@ -261,17 +261,17 @@ namespace Imaging
 
                 // BitCount is bits per pixel, so shifting right by 3 gives bytes per pixel (16
                 // becomes 2, 24 becomes 3). Values below 8 give zero.
-                uint nBitsPerPixel = (uint)(dibh.BitCount >> 3);
+                uint bytesPerPixel = (uint)(dibh.BitCount >> 3);
 
                 // This holds the padding bytes that bring the row's byte width to a multiple of 4.
                 // For example, 240 pixels at 2 bytes is 480 bytes, which needs 0; 3 pixels need 2.
-                uint lImageBoundary = (4 - (uint)(dibh.Width * (int)nBitsPerPixel) % 4) % 4;
+                uint rowPadding = (4 - bytesPerPixel * (uint)dibh.Width % 4) % 4;
 
                 // This is bytes per row, padding included. For example, 2 * 240 + 0 = 480.
-                uint lImageSize = nBitsPerPixel * (uint)dibh.Width + lImageBoundary;
+                uint rowSize = bytesPerPixel * (uint)dibh.Width + rowPadding;
 
                 // This is total pixel bytes. For example, 320 rows * 480 = 153600.
-                this.ImageDataSize = (uint)dibh.Height * lImageSize;
+                this.ImageDataSize = (uint)dibh.Height * rowSize;
 
                 // This is headers plus pixels. For example, 54 + 153600 = 153654.
                 this.FileSize = DataOffset + ImageDataSize;
