@@ -15,11 +15,11 @@ using Screenshots;
 using Xunit;
 
 // Each test runs the program's own classes against a new registry folder of the coredll stand-in.
-public class JobsTests : IDisposable
+public class ScreenshotsTests : IDisposable
 {
     private readonly string folder = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
 
-    public JobsTests()
+    public ScreenshotsTests()
     {
         Directory.CreateDirectory(folder);
         Environment.SetEnvironmentVariable("COREDLL_REGISTRY", folder + ".registry");
